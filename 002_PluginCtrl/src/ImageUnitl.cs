@@ -1,7 +1,7 @@
 namespace PluginCtrl
 {
-    using Galrarix.Net.HttpProc;
-    using Galrarix;
+    using Md.Net.HttpProc;
+    using Md;
     using System.IO;
 
     /// <summary>

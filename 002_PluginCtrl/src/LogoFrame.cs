@@ -1,6 +1,6 @@
 namespace PluginCtrl
 {
-    using Galrarix.Wpf.Controls;
+    using Md.Wpf.Controls;
     using System.Windows;
     using System.Windows.Media;
     using System.Windows.Media.Effects;

@@ -236,7 +236,7 @@ namespace PluginCtrl
                     plginClass.SoftSize = (float)fileSize;
                     plginClass.PicNums = this.m_SoftPicList.Count;
                     plginClass.IsOfficial = true;
-                    plginClass.IsLatest = PluginNewOlde.最新;
+                    plginClass.IsLatest = PluginNewOlde.New;
                     plginClass.Intro = this.txtInfo.Text.Trim();
                     // In edit mode the category path, class name and CID come from the loaded
                     // record. That is why Button_Click requires a selected class only for a new
@@ -287,11 +287,11 @@ namespace PluginCtrl
                 bool blnflag = false;
                 if (this.m_pluginfo == null)
                 {
-                    blnflag = PlugInManager.AddInfo(plginClass,PlugInUtility.CurrentUser.ID,0, ref dbMsg);
+                    blnflag = PlugInManager.AddInfo(plginClass,PlugInUtility.CurrentUser.ID,0, out dbMsg);
                 }
                 else
                 {
-                    blnflag = PlugInManager.AddInfo(plginClass, PlugInUtility.CurrentUser.ID, 1, ref dbMsg);
+                    blnflag = PlugInManager.AddInfo(plginClass, PlugInUtility.CurrentUser.ID, 1, out dbMsg);
                 }
                 if (!blnflag)
                 {
@@ -327,7 +327,7 @@ namespace PluginCtrl
                 soft_size /= 1024.0;
                 soft_size = Math.Round(soft_size, 2);
                 string msg = "";
-                PlugInManager.UpdatePluginSize(plginClass.ID, soft_size, ref msg);
+                PlugInManager.UpdatePluginSize(plginClass.ID, soft_size, out msg);
                 // 9、把文件上传到服务器上
                 UploadPlugIn(strSource, plginClass.ID, dbMsg);
                 // 10、完成，关闭处理框
@@ -393,7 +393,7 @@ namespace PluginCtrl
         {
             FtpUploadFile ftpUpload = new FtpUploadFile();
             string strMsg = "";
-            if (!ftpUpload.UploadMp(strSource, id, ref strMsg))
+            if (!ftpUpload.UploadMp(strSource, id, out strMsg))
             {
 
                 this.Dispatcher.Invoke(new Action(() =>
@@ -418,7 +418,7 @@ namespace PluginCtrl
                 strIconPath = (this.imgLogo.Tag == null ? "" : this.imgLogo.Tag.ToString());
             }));
 
-            ftpUpload.UpdatePic(ary, savepicList, id, strIconPath, ref strMsg);
+            ftpUpload.UpdatePic(ary, savepicList, id, strIconPath, out strMsg);
 
             return true;
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Md.Wpf.Extensions.Ctrls.ucSystemCtrl;
 using PluginBLL;
 using PluginBLL.Model;
 using ICSharpCode.SharpZipLib.Zip;

@@ -6,8 +6,8 @@ namespace PluginCtrl
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
-    using Galrarix.Wpf.Utility;
-    using Galrarix.Wpf.Controls;
+    using Md.Wpf.Utility;
+    using Md.Wpf.Controls;
 
     /// <summary>
     /// frmImageView.xaml 的交互逻辑

@@ -2,7 +2,7 @@ using PluginBLL;
 using PluginBLL.Model;
 namespace PluginCtrl
 {
-    using Galrarix.Wpf.Controls;
+    using Md.Wpf.Controls;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -11,7 +11,7 @@ namespace PluginCtrl
     using System.Windows.Controls;
     using System.Windows.Media.Imaging;
     using MdPlugUtility = PluginBLL.PlugInUtility;
-    using Galrarix.Wpf.Utility;
+    using Md.Wpf.Utility;
     using System.Threading;
     using System.Windows.Threading;
 
@@ -89,13 +89,13 @@ namespace PluginCtrl
                     case PlugState.Unaudited :
                         imgbtnState.Source = new BitmapImage (new Uri ("pack://application:,,,/PluginCtrl;component/images/unaudited.png" ));
                         break;
-                     case PlugState.PenValidated :
+                     case PlugState.Validated :
                         imgbtnState.Source = new BitmapImage (new Uri ("pack://application:,,,/PluginCtrl;component/images/validated.png"));
                         break;
                      case PlugState.NoValidated  :
                         imgbtnState.Source = new BitmapImage (new Uri ("pack://application:,,,/PluginCtrl;component/images/novalidated.png"));
                         break;
-                    case PlugState.UnderShelf  :
+                    case PlugState.Undershelf  :
                         imgbtnState.Source = new BitmapImage (new Uri ("pack://application:,,,/PluginCtrl;component/images/undershelf.png"));
                         break;
                 

@@ -1,6 +1,6 @@
 namespace PluginCtrl
 {
-    using Galrarix.Wpf.Controls;
+    using Md.Wpf.Controls;
     using PluginBLL.Model;
     using System;
     using System.Collections.Generic;

@@ -1,6 +1,6 @@
 namespace PluginCtrl
 {
-    using Galrarix.Wpf.Controls;
+    using Md.Wpf.Controls;
 
     public partial class frmProcess : BaseWindow
     {

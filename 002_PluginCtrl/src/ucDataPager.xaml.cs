@@ -6,6 +6,11 @@ using System.Windows.Media.Imaging;
 namespace PluginCtrl
 {
     /// <summary>
+    /// 翻页事件委托：page 为目标页，处理方返回新的总条数
+    /// </summary>
+    public delegate void ButtonClickHandle(int page, int pageSize, out int totalCount);
+
+    /// <summary>
     /// ucDataPager.xaml 的交互逻辑
     /// </summary>
     public partial class ucDataPager : UserControl

@@ -31,7 +31,7 @@ namespace PluginCtrl
 
         private void ImageButton_Click(object sender, RoutedEventArgs e)
         {
-            Galrarix.Wpf.Controls.ImageButton btn = sender as Galrarix.Wpf.Controls.ImageButton;
+            Md.Wpf.Controls.ImageButton btn = sender as Md.Wpf.Controls.ImageButton;
             if (btn != null)
             {
                 // The button's Tag is bound to the row's ID. int.Parse throws if the Tag is null
@@ -55,7 +55,7 @@ namespace PluginCtrl
             }
             PlugInfo view = lstData[index];
             // Only approved plugins can be withdrawn. Any other state is rejected with a message.
-            if (view.State == PlugState.审核通过)
+            if (view.State == PlugState.Validated)
             {
                 if (MessageBox.Show("确定要下架该产品吗?", "下架提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {

@@ -1,4 +1,4 @@
-using Galrarix.Wpf.Utility;
+using Md.Wpf.Utility;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -6,6 +6,11 @@ using System.Windows.Input;
 
 namespace PluginCtrl
 {
+    /// <summary>
+    /// 删除图片事件委托
+    /// </summary>
+    public delegate void RemovePicEvent(int pId, ucPicShow sender);
+
     /// <summary>
     /// ucPicShow.xaml 的交互逻辑
     /// </summary>
