@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Md;
 using Md.Net.HttpProc;
 using Md.Net;
-using Md.Data;
 
 using PluginBLL.Model;
 
@@ -65,10 +64,10 @@ namespace PluginBLL
         /// </summary>
         public static List<PlugInfo> GetLatest(int userId,int page,out int totalCount)
         {
-            totalCount = 0;
-            // The page size is fixed at 20 and query, cpath and sort are left empty. totalCount is
-            // always 0 and userId is not sent.
+            // The page size is fixed at 20 and query, cpath and sort are left empty. userId is not
+            // sent; totalCount comes from the response's Count field, or 0 when that is missing.
             JsonObj result = WebAPI.Get(string.Format(PlugInUtility.UrlPluginNewListSearch, PlugInUtility.ApiHttpServer, page, 20, "", "", ""));
+            totalCount = MdConvert.ToInt32(result.Get("Count"), 0);
             List<PlugInfo> returnList = MakePlugInfoList(result);
             return returnList;
         }
@@ -213,13 +212,12 @@ namespace PluginBLL
 
         #region 删除
         /// <summary>
-        /// No request is sent and this always returns true.
+        /// Asks the server to delete the plug-in; true only when it answers State "1".
         /// </summary>
         public static bool Delete(int id)
         {
-            List<SearchParameter> obj = new List<SearchParameter>();
-            obj.Add(new SearchParameter("ID", id, OperateChar.NoEqual));
-            return true;
+            JsonObj result = WebAPI.Get(string.Format(PlugInUtility.UrlPluginDel, PlugInUtility.ApiHttpServer, id));
+            return result.Get("State") == "1";
         }
 
         #endregion

@@ -42,6 +42,10 @@ namespace PluginBLL
         /// 插件下架
         /// </summary>
         public static string UrlPluginXJ = "{0}soft/plugsout?id={1}";
+        /// <summary>
+        /// 插件删除
+        /// </summary>
+        public static string UrlPluginDel = "{0}soft/plugsdel?id={1}";
        /// <summary>
         /// 查询插件：userid可以为0，state可以为0，表示全部，page=1表示第一页,islatest可以为0
         /// </summary>

@@ -52,6 +52,7 @@ namespace PluginServer
             });
             app.MapGet("/soft/plugsin", (HttpRequest r) => WithPlug(store, Int(r, "id"), p => SetState(p, 3)));
             app.MapGet("/soft/plugsout", (HttpRequest r) => WithPlug(store, Int(r, "id"), p => SetState(p, 8)));
+            app.MapGet("/soft/plugsdel", (HttpRequest r) => WithPlug(store, Int(r, "id"), p => SetState(p, 9)));
             app.MapPost("/soft/UpdatePlus", async (HttpRequest r) =>
             {
                 IFormCollection form = await r.ReadFormAsync();

@@ -108,9 +108,12 @@ namespace PluginTests
             PlugInfo second = new PlugInfo { CID = "2", CPath = "001001", SoftName = "Latest", SoftKey = first.SoftKey, Version = "2.0.0", UserID = 14 };
             PlugInManager.AddInfo(second, 14, 1, out _);
 
-            List<PlugInfo> latest = PlugInManager.GetLatest(14, 1, out _);
+            List<PlugInfo> latest = PlugInManager.GetLatest(14, 1, out int total);
             Assert.Equal(second.ID, latest[0].ID);
             Assert.DoesNotContain(latest, p => p.ID == first.ID);
+            PlugInManager.GetListByState(0, 1, (int)PlugState.ALlState, 1, 1, out int latestCount);
+            Assert.Equal(latestCount, total);
+            Assert.True(total > 0);
         }
 
         [Fact]
@@ -126,6 +129,15 @@ namespace PluginTests
             Assert.Contains("999999", msg);
             Assert.False(PlugInManager.PluginShangjia(999999, out msg));
             Assert.Contains("999999", msg);
+        }
+
+        [Fact]
+        public void Delete_MarksThePlugInDeletedAndRefusesAnUnknownId()
+        {
+            PlugInfo plug = ServerFixture.Add("Deleted", 17, 0, out _);
+            Assert.True(PlugInManager.Delete(plug.ID));
+            Assert.Equal(PlugState.Deleted, PlugInManager.GetPlugInfo(plug.ID).State);
+            Assert.False(PlugInManager.Delete(999999));
         }
 
         [Fact]
