@@ -11,7 +11,6 @@ namespace PluginCtrl
     public class ImageUnitl
     {
         private static string BasePath = "{0}Data\\image\\{1}\\";
-        private static string UrlPath = "http://{0}";
 
         /// <summary>
         /// Returns the cached logo path, downloading it on first use; returns an empty string if
@@ -30,7 +29,7 @@ namespace PluginCtrl
             }
 
             WebClient client = new WebClient();
-            string url = string.Format(UrlPath, Id);
+            string url = string.Format(PluginBLL.PlugInUtility.UrlDownLoadICon, Id);
             try
             {
                 client.DownloadFile(url, file);
@@ -66,7 +65,7 @@ namespace PluginCtrl
             }
 
             WebClient client = new WebClient();
-            string url = string.Format(UrlPath, picId);
+            string url = string.Format(PluginBLL.PlugInUtility.UrlDownLoadPic, plgId, picId);
             try
             {
                 client.DownloadFile(url, file);

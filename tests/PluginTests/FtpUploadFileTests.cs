@@ -1,5 +1,6 @@
 using PluginBLL;
 using PluginBLL.Model;
+using PluginCtrl;
 
 namespace PluginTests
 {
@@ -75,6 +76,23 @@ namespace PluginTests
             Assert.False(PlugInUtility.GetImageFromServer(plug.ID, int.Parse(ids[1]), missing));
             Assert.False(File.Exists(missing));
             Assert.False(PlugInUtility.GetIconFromServer(999999, Path.Combine(m_Server.Root, "none.png")));
+        }
+    
+        [Fact]
+        public void ImageUnitl_FetchesTheUploadedLogoAndScreenshotThenReusesItsCache()
+        {
+            PlugInfo plug = AddWithPictures(out string[] ids);
+            Directory.Delete(ImageUnitl.GetDataBasePath(plug.ID), true);
+
+            string logo = ImageUnitl.GetPluginLogoPath(plug.ID);
+            Assert.Equal("icon-" + plug.ID, File.ReadAllText(logo));
+            string shot = ImageUnitl.GetPluginShowPicPath(plug.ID, int.Parse(ids[0]));
+            Assert.Equal("shot-" + plug.ID, File.ReadAllText(shot));
+
+            File.WriteAllText(logo, "cached");
+            Assert.Equal(logo, ImageUnitl.GetPluginLogoPath(plug.ID));
+            Assert.Equal("cached", File.ReadAllText(logo));
+            Assert.Equal("", ImageUnitl.GetPluginShowPicPath(plug.ID, int.Parse(ids[1])));
         }
     }
 }
