@@ -82,7 +82,9 @@ namespace PluginTests
         public void ImageUnitl_FetchesTheUploadedLogoAndScreenshotThenReusesItsCache()
         {
             PlugInfo plug = AddWithPictures(out string[] ids);
-            Directory.Delete(ImageUnitl.GetDataBasePath(plug.ID), true);
+            // Ids start again with every server, so an earlier run's cached files are removed.
+            File.Delete(ImageUnitl.GetDataBasePath(plug.ID) + plug.ID + ".png");
+            File.Delete(ImageUnitl.GetDataBasePath(plug.ID) + ids[0] + ".png");
 
             string logo = ImageUnitl.GetPluginLogoPath(plug.ID);
             Assert.Equal("icon-" + plug.ID, File.ReadAllText(logo));
