@@ -99,6 +99,7 @@ namespace PluginCtrl
                             {
                                 ucPicShow ucPicShow = new ucPicShow();
                                 ucPicShow.PicId = pic.ID;
+                                ucPicShow.RemovePic += UcPic_RemovePic;
                                 ucPicShow.PicPath = pic.PicPath;
                                 ucPicShow.ShowPic();
                                 this.picStack.Children.Add((UIElement)ucPicShow);
