@@ -25,7 +25,7 @@ namespace PluginTests
             m_App = PluginServer.Server.Build(new[] { "--urls", "http://127.0.0.1:0", "--ftp-port", ftpPort.ToString(), "--root", Root, "--Logging:LogLevel:Default", "Warning" });
             m_App.Start();
             Uri server = new Uri(m_App.Urls.First());
-            PlugInUtility.ApiHttpServer = server + "";
+            PlugInUtility.ApiHttpServer = server.ToString();
             PlugInUtility.UrlDownLoadICon = PlugInUtility.UrlDownLoadICon.Replace(new Uri(PlugInUtility.UrlDownLoadICon).Authority, server.Authority);
             PlugInUtility.UrlDownLoadPic = PlugInUtility.UrlDownLoadPic.Replace(new Uri(PlugInUtility.UrlDownLoadPic).Authority, server.Authority);
             PlugInUtility.FtpRemoteHost = PlugInUtility.FtpRemoteHostPic = "127.0.0.1";
