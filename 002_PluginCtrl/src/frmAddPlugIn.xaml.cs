@@ -102,7 +102,7 @@ namespace PluginCtrl
                                 ucPicShow.RemovePic += UcPic_RemovePic;
                                 ucPicShow.PicPath = pic.PicPath;
                                 ucPicShow.ShowPic();
-                                this.picStack.Children.Add((UIElement)ucPicShow);
+                                this.picStack.Children.Insert(this.picStack.Children.Count - 1, ucPicShow);
                                 this.m_SoftPicList.Add(ucPicShow);
                             }));
                         }
@@ -194,10 +194,7 @@ namespace PluginCtrl
             strZipName = string.Format(strZipName, plugId);//配置文件名称
 
             //在外层文件生成.mp文件
-            this.Dispatcher.Invoke(new Action(() =>
-            {
-                fstZip.CreateZip(strZipName, strSourceDic, true, "");
-            }));
+            fstZip.CreateZip(strZipName, strSourceDic, true, "");
             #endregion
             return strZipName;
         }
@@ -328,9 +325,17 @@ namespace PluginCtrl
                 soft_size /= 1024.0;
                 soft_size = Math.Round(soft_size, 2);
                 string msg = "";
-                PlugInManager.UpdatePluginSize(plginClass.ID, soft_size, out msg);
+                // A failed size update is shown, and the dialog then closes with DialogResult false.
+                blnflag = PlugInManager.UpdatePluginSize(plginClass.ID, soft_size, out msg);
+                if (!blnflag)
+                {
+                    this.Dispatcher.Invoke(new Action(() =>
+                    {
+                        MessageBox.Show(msg, "错误信息", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }));
+                }
                 // 9、把文件上传到服务器上
-                UploadPlugIn(strSource, plginClass.ID, dbMsg);
+                blnflag = UploadPlugIn(strSource, plginClass.ID, dbMsg) && blnflag;
                 // 10、完成，关闭处理框
                 this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -338,7 +343,7 @@ namespace PluginCtrl
                     process = null;
                     this.Dispatcher.Invoke(new Action(() =>
                     {
-                        this.DialogResult = true;
+                        this.DialogResult = blnflag;
                     }));
                 }));
 
@@ -485,10 +490,15 @@ namespace PluginCtrl
                 }
             }
 
-            // 2、弹出“请求等待层”
+            // 2、弹出“请求等待层”。A waiting window means an upload is still running, so the
+            // click is ignored.
             if (process == null)
             {
                 process = new frmProcess();
+            }
+            else
+            {
+                return;
             }
             process.Owner = this;
             process.Show();
