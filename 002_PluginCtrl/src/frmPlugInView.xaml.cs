@@ -69,9 +69,10 @@ namespace PluginCtrl
         private void showInfo(PlugInfo info)
         {
            
-            // Clearing first means a null info leaves an empty form, and a state or newness value
-            // with no matching case leaves that image empty.
+            // Clearing first means a null info leaves an empty form, a state or newness value with
+            // no matching case leaves that image empty, and an earlier plugin's screenshots go.
             this.clrInfo();
+            this.clrImgPlugDetails();
             if (info != null)
             {
                 this.bokName.Text = info.SoftName;
@@ -163,6 +164,7 @@ namespace PluginCtrl
                         this.imgbtn_star_03.Source = new BitmapImage(new Uri("pack://application:,,,/PluginCtrl;component/images/star-level-no.png"));
                         this.imgbtn_star_02.Source = new BitmapImage(new Uri("pack://application:,,,/PluginCtrl;component/images/star-level-no.png"));
                         this.imgbtn_star_01.Source = new BitmapImage(new Uri("pack://application:,,,/PluginCtrl;component/images/star-level-no.png"));
+                        this.imgbtn_star_05.EndInit();
                         break ;
                 
                 
@@ -265,8 +267,8 @@ namespace PluginCtrl
 
         }
         /// <summary>
-        /// Resets text fields and status and star images; screenshot thumbnails are cleared
-        /// separately by clrImgPlugDetails.
+        /// Resets text fields and status and star images; showInfo clears the screenshot
+        /// thumbnails separately with clrImgPlugDetails.
         /// </summary>
         private void clrInfo()
         {
