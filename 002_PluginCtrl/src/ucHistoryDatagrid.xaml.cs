@@ -45,15 +45,16 @@ namespace PluginCtrl
 
         private void ImageButton_Click_1(object sender, RoutedEventArgs e)
         {
-            // Uses the grid's selected row, not the row whose button was clicked. If no row is
-            // selected, nothing happens.
+            // Uses the grid's selected row, not the row whose button was clicked, read as the
+            // item so a sorted grid still gives the right plugin. If no row is selected, nothing
+            // happens.
             int index = dataGrid.SelectedIndex;
             List<PlugInfo> lstData = dataGrid.DataContext as List<PlugInfo>;
             if (lstData == null || index < 0 || index >= lstData.Count)
             {
                 return;
             }
-            PlugInfo view = lstData[index];
+            PlugInfo view = (PlugInfo)dataGrid.SelectedItem;
             // Only approved plugins can be withdrawn. Any other state is rejected with a message.
             if (view.State == PlugState.Validated)
             {
