@@ -206,12 +206,12 @@ namespace PluginCtrl
             if (LastButtonClick != null)
             {
                 int totoal = 0;
-                // The handler gets the last page as it was computed before the load. The page is
-                // then recomputed from the returned total, so the pager lands on the real last
-                // page even if the count changed meanwhile.
-                LastButtonClick(TotalPage, PageSize, out totoal);
-                TotalPage = JsTotalCount(totoal, PageSize);
+                // The handler gets the last page as it was computed before the load, and the
+                // pager shows that page; SetBtnState then recomputes the page count from the
+                // returned total, so a changed count re-enables Next and Last.
                 CurrentPage = TotalPage;
+                LastButtonClick(CurrentPage, PageSize, out totoal);
+                TotalPage = JsTotalCount(totoal, PageSize);
                 SetBtnState(totoal);
             }
         }
