@@ -23,7 +23,7 @@ namespace PluginBLL
         public bool UploadMp(string strFilePath, int softId, out string strMsg)
         {
             // Connects and logs in before the try blocks, so a failed connect or login throws to
-            // the caller instead of returning false with strMsg set.
+            // the caller instead of returning false with strMsg set. A failed login quits first.
             strMsg = "";
             FTPClient fTPClient = new FTPClient();
             fTPClient.ConnectMode = FTPConnectMode.ACTIVE;
@@ -31,7 +31,15 @@ namespace PluginBLL
             fTPClient.RemoteHost = PlugInUtility.FtpRemoteHost;
             fTPClient.ControlEncoding = Encoding.GetEncoding("GBK");
             fTPClient.Connect();
-            fTPClient.Login("plugin", "FTP_PASSWORD_PLACEHOLDER");
+            try
+            {
+                fTPClient.Login("plugin", "FTP_PASSWORD_PLACEHOLDER");
+            }
+            catch
+            {
+                fTPClient.Quit();
+                throw;
+            }
             fTPClient.TransferType = FTPTransferType.BINARY;
             string strPath = "";
             try
@@ -116,9 +124,9 @@ namespace PluginBLL
             // Screenshots go to the images subfolder on the picture host, for example
             // 1000\57\images\.
             string strPath = PlugInUtility.GetSoftImagePath(softId);
+            FTPClient fTPClient = new FTPClient();
             try
             {
-                FTPClient fTPClient = new FTPClient();
                 fTPClient.ConnectMode = FTPConnectMode.PASV;
                 fTPClient.ControlPort = PlugInUtility.FtpServicePicPort;
                 fTPClient.RemoteHost = PlugInUtility.FtpRemoteHostPic;
@@ -142,6 +150,7 @@ namespace PluginBLL
                 // upload has already run.
                 if (strIds == null || strIds.Length == 0)
                 {
+                    fTPClient.Quit();
                     return false;
                 }
                 for (int index = 0; index < strIds.Length; index++)
@@ -160,6 +169,8 @@ namespace PluginBLL
             }
             catch (Exception ex)
             {
+                // As in UploadMp, an exception from Quit itself would escape this method.
+                fTPClient.Quit();
                 strMsg = ex.Message;
                 return false;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Md;
 using Md.Net.HttpProc;
 using Md.Net;
@@ -175,7 +176,7 @@ namespace PluginBLL
             data.Add("SoftKey", obj.SoftKey);
             data.Add("Summary", obj.Summary);
             data.Add("Intro", obj.Intro);
-            data.Add("SoftSize", obj.SoftSize.ToString());
+            data.Add("SoftSize", obj.SoftSize.ToString(CultureInfo.InvariantCulture));
             data.Add("CompName", obj.CompName);
             data.Add("CompID", obj.CompID.ToString() );
             data.Add("UserID", obj.UserID.ToString());
@@ -237,11 +238,11 @@ namespace PluginBLL
             // states.
             if (state == 10)
             {
-                strUrl = string.Format(PlugInUtility.UrlPluginList, PlugInUtility.ApiHttpServer, userId, page, pageSize, "", isLast, strContion);//显示所有状态的
+                strUrl = string.Format(PlugInUtility.UrlPluginList, PlugInUtility.ApiHttpServer, userId, page, pageSize, "", isLast, Uri.EscapeDataString(strContion));//显示所有状态的
             }
             else
             {
-                 strUrl = string.Format(PlugInUtility.UrlPluginList, PlugInUtility.ApiHttpServer, userId, page,pageSize, state, isLast, strContion);
+                 strUrl = string.Format(PlugInUtility.UrlPluginList, PlugInUtility.ApiHttpServer, userId, page,pageSize, state, isLast, Uri.EscapeDataString(strContion));
             }
             JsonObj result = WebAPI.Get(strUrl);
             // totalCount comes from the response's Count field, or 0 when that is missing.
@@ -298,9 +299,8 @@ namespace PluginBLL
             string url = string.Format(PlugInUtility.UrlPluginUpdate, PlugInUtility.ApiHttpServer,id,0);
 
             Dictionary<string, string> data = new Dictionary<string, string>();
-            // The size uses the current culture's double formatting, so a comma decimal separator
-            // can appear.
-            data.Add("SoftSize", size.ToString());
+            // The size is always written with a dot as the decimal separator, whatever the culture.
+            data.Add("SoftSize", size.ToString(CultureInfo.InvariantCulture));
             JsonObj result = WebAPI.Post(url, data);
             if (result.Get("State") == "1")
             {
