@@ -211,7 +211,6 @@ namespace PluginCtrl
                 // returned total, so a changed count re-enables Next and Last.
                 CurrentPage = TotalPage;
                 LastButtonClick(CurrentPage, PageSize, out totoal);
-                TotalPage = JsTotalCount(totoal, PageSize);
                 SetBtnState(totoal);
             }
         }
