@@ -208,7 +208,7 @@ namespace PluginCtrl
                 int totoal = 0;
                 // The handler gets the last page as it was computed before the load, and the
                 // pager shows that page; SetBtnState then recomputes the page count from the
-                // returned total, so a changed count re-enables Next and Last.
+                // returned total, so Next and Last come back on if the count has grown.
                 CurrentPage = TotalPage;
                 LastButtonClick(CurrentPage, PageSize, out totoal);
                 SetBtnState(totoal);
