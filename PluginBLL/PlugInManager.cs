@@ -51,7 +51,6 @@ namespace PluginBLL
             obj.SortID = MdConvert.ToInt32(info.Get("SortID"), 0);
             obj.CreateDate =MdConvert.ToDateTime(info.Get("CreateDate"));
             obj.PicNums =MdConvert.ToInt32( info.Get("PicNums"), 0);
-            obj.SoftKey = MdConvert.ToString(info.Get("SoftKey"), "");
             obj.SoftName = MdConvert.ToString(info.Get("SoftName"), "");
 
             return obj;
@@ -69,8 +68,7 @@ namespace PluginBLL
             // sent; totalCount comes from the response's Count field, or 0 when that is missing.
             JsonObj result = WebAPI.Get(string.Format(PlugInUtility.UrlPluginNewListSearch, PlugInUtility.ApiHttpServer, page, 20, "", "", ""));
             totalCount = MdConvert.ToInt32(result.Get("Count"), 0);
-            List<PlugInfo> returnList = MakePlugInfoList(result);
-            return returnList;
+            return MakePlugInfoList(result);
         }
 
         #endregion
@@ -86,18 +84,18 @@ namespace PluginBLL
             SoftPic softPic = null;
           int outId = 0;
           PlugInfo plugInfo = null;
-            JsonObj pic = WebAPI.Get(string.Format(PlugInUtility.UrlPluginDetails, PlugInUtility.ApiHttpServer, softId));
+            JsonObj result = WebAPI.Get(string.Format(PlugInUtility.UrlPluginDetails, PlugInUtility.ApiHttpServer, softId));
             // Only State "1" counts as success. On anything else the method returns null rather
             // than an empty object.
-            if (MdConvert.ToString(pic.Get("State"), "") == "1")
+            if (MdConvert.ToString(result.Get("State"), "") == "1")
             {
-                JsonObj data = pic.GetSon("Data");
+                JsonObj data = result.GetSon("Data");
                 plugInfo = InitializationObj(data);
                 // Pics is a comma-separated id list. An empty string yields no pictures.
-                string ppath = data.Get("Pics");
-                if (ppath.Length > 0)
+                string pics = data.Get("Pics");
+                if (pics.Length > 0)
                 {
-                    string[] ids = ppath.Split(',');
+                    string[] ids = pics.Split(',');
                     foreach (var item in ids)
                     {
                         softPic = new SoftPic();
@@ -158,8 +156,7 @@ namespace PluginBLL
         public static List<PlugInfo> GetHistory(string softKey)
         {
             JsonObj data = WebAPI.Get(string.Format(PlugInUtility.UrlPluginHistoryList,PlugInUtility.ApiHttpServer, softKey));
-            List<PlugInfo> historyList = MakePlugInfoList(data);
-            return historyList;
+            return MakePlugInfoList(data);
         }
 
         #region 增加插件填写信息
@@ -234,9 +231,8 @@ namespace PluginBLL
         {
             totalCount = 0;
             string strUrl = "";
-            // 10 matches PlugState.ALlState. It sends an empty state, which the API treats as all
-            // states.
-            if (state == 10)
+            // ALlState sends an empty state, which the API treats as all states.
+            if (state == (int)PlugState.ALlState)
             {
                 strUrl = string.Format(PlugInUtility.UrlPluginList, PlugInUtility.ApiHttpServer, userId, page, pageSize, "", isLast, Uri.EscapeDataString(strContion));//显示所有状态的
             }
