@@ -164,11 +164,9 @@ namespace PluginBLL
         /// </summary>
         public static string GetSoftImagePath(int id)
         {
-            string strPath = string.Empty;
             // The images subfolder keeps the backslash separator, since this path is only for FTP
             // upload.
-            strPath = GetSoftPath(id, false) + @"images\";
-            return strPath;
+            return GetSoftPath(id, false) + @"images\";
 
         }
 
@@ -178,9 +176,7 @@ namespace PluginBLL
         /// <param name="id"></param>
         public static string GetLocalSoftPath(int id)
         {
-            string localPath = string.Empty;
-            localPath = LocalDirectory + GetSoftPath(id, false);
-            return localPath;
+            return LocalDirectory + GetSoftPath(id, false);
         }
 
         /// <summary>
@@ -189,8 +185,7 @@ namespace PluginBLL
         /// </summary>
         public static string GetLocalSoftImagePath(int softId)
         {
-            string localPath = string.Empty;
-            localPath = LocalDirectory + GetSoftPath(softId, false) + @"images\";
+            string localPath = LocalDirectory + GetSoftPath(softId, false) + @"images\";
             if (!Directory.Exists(localPath))
             {
                 Directory.CreateDirectory(localPath);
@@ -218,10 +213,7 @@ namespace PluginBLL
         /// <returns></returns>
         public static string GetNetSoftPath(int id)
         {
-            string netPath = string.Empty;
-
-            netPath = PlugInUtility.AccessProtocol + PlugInUtility.FtpRemoteHost + "/" + GetSoftPath(id, true);
-            return netPath;
+            return PlugInUtility.AccessProtocol + PlugInUtility.FtpRemoteHost + "/" + GetSoftPath(id, true);
         }
 
         /// <summary>
@@ -231,11 +223,8 @@ namespace PluginBLL
         /// <returns></returns>
         public static string GetNetSoftImagePath(int id)
         {
-            string netPath = string.Empty;
-           
            // This uses the package host, not the picture host.
-           netPath = PlugInUtility.AccessProtocol + PlugInUtility.FtpRemoteHost + "/" +GetSoftPath(id, true) + @"images/";
-            return netPath;
+           return PlugInUtility.AccessProtocol + PlugInUtility.FtpRemoteHost + "/" +GetSoftPath(id, true) + @"images/";
         }
 
         /// <summary>
@@ -245,8 +234,7 @@ namespace PluginBLL
         /// <returns></returns>
         public static string GetLocalSoftIconPath(int id)
         {
-            string localFolder = string.Empty;
-            localFolder = GetLocalSoftPath(id);
+            string localFolder = GetLocalSoftPath(id);
             // Creates the plugin folder so the download into it can succeed.
             if (!Directory.Exists(localFolder))
             {
