@@ -25,22 +25,22 @@ namespace PluginBLL
             // Connects and logs in before the try blocks, so a failed connect or login throws to
             // the caller instead of returning false with strMsg set. A failed login quits first.
             strMsg = "";
-            FTPClient fTPClient = new FTPClient();
-            fTPClient.ConnectMode = FTPConnectMode.ACTIVE;
-            fTPClient.ControlPort = PlugInUtility.FtpServicePort;
-            fTPClient.RemoteHost = PlugInUtility.FtpRemoteHost;
-            fTPClient.ControlEncoding = Encoding.GetEncoding("GBK");
-            fTPClient.Connect();
+            FTPClient ftpClient = new FTPClient();
+            ftpClient.ConnectMode = FTPConnectMode.ACTIVE;
+            ftpClient.ControlPort = PlugInUtility.FtpServicePort;
+            ftpClient.RemoteHost = PlugInUtility.FtpRemoteHost;
+            ftpClient.ControlEncoding = Encoding.GetEncoding("GBK");
+            ftpClient.Connect();
             try
             {
-                fTPClient.Login("plugin", "FTP_PASSWORD_PLACEHOLDER");
+                ftpClient.Login("plugin", "FTP_PASSWORD_PLACEHOLDER");
             }
             catch
             {
-                fTPClient.Quit();
+                ftpClient.Quit();
                 throw;
             }
-            fTPClient.TransferType = FTPTransferType.BINARY;
+            ftpClient.TransferType = FTPTransferType.BINARY;
             string strPath = "";
             try
             {
@@ -51,7 +51,7 @@ namespace PluginBLL
                 {
                     // MkDir throws when the directory already exists, so that error is swallowed.
                     // A real failure shows up later as a failed Put.
-                    fTPClient.MkDir(strPath);
+                    ftpClient.MkDir(strPath);
                 }
                 catch
                 { }
@@ -66,14 +66,14 @@ namespace PluginBLL
                 // The package keeps its local file name under the plugin's folder, so a later
                 // upload with the same name overwrites it.
                 strPath = strPath + Path.GetFileName(strFilePath);
-                fTPClient.Put(strFilePath, strPath);
-                fTPClient.Quit();
+                ftpClient.Put(strFilePath, strPath);
+                ftpClient.Quit();
             }
             catch (Exception ex)
             {
                 // Quit is also called on the error path so the control connection is closed. An
                 // exception from Quit itself would escape this method.
-                fTPClient.Quit();
+                ftpClient.Quit();
                 strMsg = ex.Message;
                 return false;
             }
@@ -124,18 +124,18 @@ namespace PluginBLL
             // Screenshots go to the images subfolder on the picture host, for example
             // 1000\57\images\.
             string strPath = PlugInUtility.GetSoftImagePath(softId);
-            FTPClient fTPClient = new FTPClient();
+            FTPClient ftpClient = new FTPClient();
             try
             {
-                fTPClient.ConnectMode = FTPConnectMode.PASV;
-                fTPClient.ControlPort = PlugInUtility.FtpServicePicPort;
-                fTPClient.RemoteHost = PlugInUtility.FtpRemoteHostPic;
-                fTPClient.Connect();
-                fTPClient.Login("pluginpic", "FTP_PASSWORD_PLACEHOLDER");
-                fTPClient.TransferType = FTPTransferType.BINARY;
+                ftpClient.ConnectMode = FTPConnectMode.PASV;
+                ftpClient.ControlPort = PlugInUtility.FtpServicePicPort;
+                ftpClient.RemoteHost = PlugInUtility.FtpRemoteHostPic;
+                ftpClient.Connect();
+                ftpClient.Login("pluginpic", "FTP_PASSWORD_PLACEHOLDER");
+                ftpClient.TransferType = FTPTransferType.BINARY;
                 try
                 {
-                    fTPClient.MkDir(strPath);
+                    ftpClient.MkDir(strPath);
                 }
                 catch
                 { }
@@ -144,13 +144,13 @@ namespace PluginBLL
                 {
                     // The icon result is ignored and strMsg may be overwritten, so an icon failure
                     // does not stop the screenshot upload.
-                    UploadIcon(strIconPath, softId, fTPClient, out strMsg);
+                    UploadIcon(strIconPath, softId, ftpClient, out strMsg);
                 }
                 // Returns false with no message when there are no picture ids, after the icon
                 // upload has already run.
                 if (strIds == null || strIds.Length == 0)
                 {
-                    fTPClient.Quit();
+                    ftpClient.Quit();
                     return false;
                 }
                 for (int index = 0; index < strIds.Length; index++)
@@ -162,15 +162,15 @@ namespace PluginBLL
                         // Each screenshot is named by its server-assigned id plus the local
                         // extension, for example 1000\57\images\12.jpg.
                         targetPath = strPath + strIds[index] + Path.GetExtension(lstSourcePath[index]);
-                        fTPClient.Put(lstSourcePath[index], targetPath);
+                        ftpClient.Put(lstSourcePath[index], targetPath);
                     }
                 }
-                fTPClient.Quit();
+                ftpClient.Quit();
             }
             catch (Exception ex)
             {
                 // As in UploadMp, an exception from Quit itself would escape this method.
-                fTPClient.Quit();
+                ftpClient.Quit();
                 strMsg = ex.Message;
                 return false;
             }

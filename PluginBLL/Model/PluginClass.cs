@@ -71,13 +71,13 @@ namespace PluginBLL.Model
             info.CPath = MdConvert.ToString(obj.Get("CPath"), "");
             // The server field is CName, mapped onto ClsName.
             info.ClsName = MdConvert.ToString(obj.Get("CName"), "");
-            JsonObj[] pluginInfo = obj.GetList("childs");
+            JsonObj[] childs = obj.GetList("childs");
 
-            if (pluginInfo == null || pluginInfo.Count() == 0)
+            if (childs == null || childs.Count() == 0)
             {
                 return info;
             }
-            foreach (JsonObj pc in pluginInfo)
+            foreach (JsonObj pc in childs)
             {
                 info.Childs.Add(InitialClass(pc));
             }  
