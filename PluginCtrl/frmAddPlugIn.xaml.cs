@@ -79,7 +79,7 @@ namespace PluginCtrl
                 {
                     Dispatcher.Invoke(new Action(() =>
                     {
-                        this.imgLogo.IconUrl = (ImageSource)ImageSourceHelper.GetImageSourceByBitmap(strIcon);
+                        this.imgLogo.IconUrl = ImageSourceHelper.GetImageSourceByBitmap(strIcon);
                         this.imgLogo.Tag = strIcon;
                     }));
                 }
@@ -212,84 +212,84 @@ namespace PluginCtrl
             {
                 Int64 fileSize = 100;
 
-                PlugInfo plginClass = new PlugInfo();
+                PlugInfo plgInfo = new PlugInfo();
                 this.Dispatcher.Invoke(new Action(() =>
                 {
                     var cclass = clsSelected.GetSelectedClass();
-                    plginClass.SoftName = txtName.Text;
-                    plginClass.Version = txtVersion.Text;
-                    plginClass.UserID = PlugInUtility.CurrentUser.ID;
-                    plginClass.UserName = PlugInUtility.CurrentUser.RealName;
+                    plgInfo.SoftName = txtName.Text;
+                    plgInfo.Version = txtVersion.Text;
+                    plgInfo.UserID = PlugInUtility.CurrentUser.ID;
+                    plgInfo.UserName = PlugInUtility.CurrentUser.RealName;
                     // Summary keeps only the first 100 characters of the description; Intro keeps
                     // all of it, trimmed.
                     if (this.txtInfo.Text.Length > 100)
                     {
-                        plginClass.Summary = this.txtInfo.Text.Substring(0, 100);
+                        plgInfo.Summary = this.txtInfo.Text.Substring(0, 100);
                     }
                     else
                     {
-                        plginClass.Summary = this.txtInfo.Text;
+                        plgInfo.Summary = this.txtInfo.Text;
                     }
-                    plginClass.Startexe = Path.GetFileName(softfile.SelectedFileName);
-                    plginClass.SoftSize = (float)fileSize;
-                    plginClass.PicNums = this.m_SoftPicList.Count;
-                    plginClass.IsOfficial = true;
-                    plginClass.IsLatest = PluginNewOlde.New;
-                    plginClass.Intro = this.txtInfo.Text.Trim();
+                    plgInfo.Startexe = Path.GetFileName(softfile.SelectedFileName);
+                    plgInfo.SoftSize = fileSize;
+                    plgInfo.PicNums = this.m_SoftPicList.Count;
+                    plgInfo.IsOfficial = true;
+                    plgInfo.IsLatest = PluginNewOlde.New;
+                    plgInfo.Intro = this.txtInfo.Text.Trim();
                     // In edit mode the category path, class name and CID come from the loaded
                     // record. That is why Button_Click requires a selected class only for a new
                     // plug-in.
                     if (this.m_pluginfo == null)
                     {
-                        plginClass.CPath = cclass.CPath;
+                        plgInfo.CPath = cclass.CPath;
                     }
                     else
                     {
-                        plginClass.CPath = this.m_pluginfo.CPath;
+                        plgInfo.CPath = this.m_pluginfo.CPath;
                     }
-                    plginClass.CompName = PlugInUtility.CurrentUser.CompanyName;
-                    plginClass.CompID = PlugInUtility.CurrentUser.CompID;
+                    plgInfo.CompName = PlugInUtility.CurrentUser.CompanyName;
+                    plgInfo.CompID = PlugInUtility.CurrentUser.CompID;
                     if (this.m_pluginfo == null)
                     {
-                        plginClass.ClassName = cclass.ClsName;
+                        plgInfo.ClassName = cclass.ClsName;
                     }
                     else
                     {
-                        plginClass.ClassName = this.m_pluginfo.ClassName;
+                        plgInfo.ClassName = this.m_pluginfo.ClassName;
                     }
                     if (this.m_pluginfo != null)
                     {
-                        plginClass.ID = this.m_pluginfo.ID;
+                        plgInfo.ID = this.m_pluginfo.ID;
                     }
                     if (this.m_pluginfo != null)
                     {
-                        plginClass.SoftKey = this.m_pluginfo.SoftKey;
+                        plgInfo.SoftKey = this.m_pluginfo.SoftKey;
                     }
                     if (this.m_pluginfo == null)
                     {
-                        plginClass.CID = cclass.ID.ToString();
+                        plgInfo.CID = cclass.ID.ToString();
                     }
                     else
                     {
-                        plginClass.CID = this.m_pluginfo.CID;
+                        plgInfo.CID = this.m_pluginfo.CID;
                     }
-                    plginClass.DownNums = 0;
-                    plginClass.CommentNums = 0;
-                    plginClass.LoveNums = 0;
-                    plginClass.FileType = "mp";
-                    plginClass.IsOfficial = false;
-                    plginClass.BaseFile = Path.GetFileName(softfile.SelectedFileName);
+                    plgInfo.DownNums = 0;
+                    plgInfo.CommentNums = 0;
+                    plgInfo.LoveNums = 0;
+                    plgInfo.FileType = "mp";
+                    plgInfo.IsOfficial = false;
+                    plgInfo.BaseFile = Path.GetFileName(softfile.SelectedFileName);
                 }));
 
                 string dbMsg="";
                 bool blnflag = false;
                 if (this.m_pluginfo == null)
                 {
-                    blnflag = PlugInManager.AddInfo(plginClass,PlugInUtility.CurrentUser.ID,0, out dbMsg);
+                    blnflag = PlugInManager.AddInfo(plgInfo,PlugInUtility.CurrentUser.ID,0, out dbMsg);
                 }
                 else
                 {
-                    blnflag = PlugInManager.AddInfo(plginClass, PlugInUtility.CurrentUser.ID, 1, out dbMsg);
+                    blnflag = PlugInManager.AddInfo(plgInfo, PlugInUtility.CurrentUser.ID, 1, out dbMsg);
                 }
                 if (!blnflag)
                 {
@@ -304,7 +304,7 @@ namespace PluginCtrl
 
                 // Plugin.xml and app.png are written into the plug-in folder before packaging, so
                 // both end up inside the .mp package. The package name, the size update and the
-                // upload all use plginClass.ID after AddInfo.
+                // upload all use plgInfo.ID after AddInfo.
                 string strPath = "";
                 this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -313,10 +313,10 @@ namespace PluginCtrl
                 strPath = Path.GetDirectoryName(strPath);
                 strPath += @"\Plugin.xml";
                 //7、创建Plugin.xml配置文件，把上传文件信息保存到XML中
-                PlugInInfoXML.CreateXML(strPath, plginClass);
-                CopyIconToZipFodler();
+                PlugInInfoXML.CreateXML(strPath, plgInfo);
+                CopyIconToZipFolder();
                 //8、打成.mp包
-                string strSource = MakeZipFile(plginClass.ID, strPath);
+                string strSource = MakeZipFile(plgInfo.ID, strPath);
 
                 FileInfo info = new FileInfo(strSource);
                 // The size is recorded in megabytes, rounded to two decimals. For example,
@@ -326,7 +326,7 @@ namespace PluginCtrl
                 soft_size = Math.Round(soft_size, 2);
                 string msg = "";
                 // A failed size update is shown, and the dialog then closes with DialogResult false.
-                blnflag = PlugInManager.UpdatePluginSize(plginClass.ID, soft_size, out msg);
+                blnflag = PlugInManager.UpdatePluginSize(plgInfo.ID, soft_size, out msg);
                 if (!blnflag)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
@@ -335,7 +335,7 @@ namespace PluginCtrl
                     }));
                 }
                 // 9、把文件上传到服务器上
-                blnflag = UploadPlugIn(strSource, plginClass.ID, dbMsg) && blnflag;
+                blnflag = UploadPlugIn(strSource, plgInfo.ID, dbMsg) && blnflag;
                 // 10、完成，关闭处理框
                 this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -364,7 +364,7 @@ namespace PluginCtrl
         /// The copy is skipped when the icon already is that file, because copying a file onto
         /// itself throws. The comparison ignores case, as Windows paths do.
         /// </summary>
-        private void CopyIconToZipFodler()
+        private void CopyIconToZipFolder()
         {
             string strIconPath = "";//获取插件图标地址
             string strZipPath = "";//获取插件文件夹地址
@@ -749,7 +749,6 @@ namespace PluginCtrl
                 // These lines clamp situs to -1, 0 or 1, so any sign selects a case.
                 situs = situs < 0 ? -1 : situs;
                 situs = situs > 0 ? 1 : situs;
-                situs = situs == 0 ? 0 : situs;
                 switch (situs)
                 {
                     case -1:
