@@ -54,7 +54,7 @@ namespace PluginCtrl
             {
                 ImageSource source = ImageSourceHelper.GetImageSourceByFile(imagePath);
                 double widthScreen = SystemParameters.PrimaryScreenWidth;
-                double heigthScreen = SystemParameters.PrimaryScreenHeight;
+                double heightScreen = SystemParameters.PrimaryScreenHeight;
                
                 // Images within 10 units of the screen edge keep their own size; larger ones are
                 // capped at the full screen size and Uniform stretch keeps the aspect ratio.
@@ -67,9 +67,9 @@ namespace PluginCtrl
                     view.imgView.Width = source.Width;
 
                 }
-                if (source.Height > heigthScreen -10 )
+                if (source.Height > heightScreen -10 )
                 {
-                    view.imgView.Height = heigthScreen;
+                    view.imgView.Height = heightScreen;
                 }
                 else
                 {

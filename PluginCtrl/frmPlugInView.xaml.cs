@@ -10,7 +10,6 @@ namespace PluginCtrl
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media.Imaging;
-    using MdPlugUtility = PluginBLL.PlugInUtility;
     using Md.Wpf.Utility;
     using System.Threading;
     using System.Windows.Threading;
@@ -223,8 +222,8 @@ namespace PluginCtrl
         /// </summary>
         private void showImgPlugIco(PlugInfo info)
         {
-            string file = MdPlugUtility.GetLocalSoftIconPath(info.ID);
-            MdPlugUtility.GetIconFromServer(info.ID, file);
+            string file = PlugInUtility.GetLocalSoftIconPath(info.ID);
+            PlugInUtility.GetIconFromServer(info.ID, file);
                      
             if (File.Exists(file))
             {
@@ -253,8 +252,8 @@ namespace PluginCtrl
                 {
                     continue;
                 }
-                string picFile = MdPlugUtility.GetLocalSoftImagePath(info.ID, pi.ID);
-                MdPlugUtility.GetImageFromServer(info.ID, pi.ID, picFile);
+                string picFile = PlugInUtility.GetLocalSoftImagePath(info.ID, pi.ID);
+                PlugInUtility.GetImageFromServer(info.ID, pi.ID, picFile);
                 if (File.Exists(picFile))
                 {
                     pic = new ucPicShow();

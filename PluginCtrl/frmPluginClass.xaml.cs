@@ -67,23 +67,23 @@ namespace PluginCtrl
         /// </summary>
         private void AddTreeItem(PluginClass plgClass, TreeViewItem parentItem = null)
         {
-            TreeViewItem itemCree = new TreeViewItem();
-            itemCree.Header = plgClass.ClsName;
-            itemCree.Tag = plgClass;
+            TreeViewItem treeItem = new TreeViewItem();
+            treeItem.Header = plgClass.ClsName;
+            treeItem.Tag = plgClass;
 
             // Childs must not be null, or the foreach throws.
             foreach (PluginClass  p in plgClass.Childs)
             {
                
-                this.AddTreeItem(p, itemCree);
+                this.AddTreeItem(p, treeItem);
             }
             if(parentItem == null )
             {
-                this.treeData.Items.Add(itemCree);
+                this.treeData.Items.Add(treeItem);
             }
             else 
             {
-                parentItem.Items.Add(itemCree);
+                parentItem.Items.Add(treeItem);
             }
            
         }

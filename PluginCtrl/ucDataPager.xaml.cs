@@ -71,7 +71,7 @@ namespace PluginCtrl
         /// leftover, so 3 pages. 0 items gives 0 pages, and a page size of 0 throws
         /// DivideByZeroException.
         /// </summary>
-        private int JsTotalCount(int totalCount, int pagesize)
+        private int CountTotalPage(int totalCount, int pagesize)
         {
             int totalpage = totalCount / pagesize;
             totalpage = totalCount % pagesize > 0 ? totalpage + 1 : totalpage;
@@ -102,12 +102,12 @@ namespace PluginCtrl
 
             // The handler returns the new total count, so the buttons are based on fresh data and
             // not on the old total.
-            int totoal = 0;
+            int total = 0;
             if (FirstButtonClick != null)
             {
                 CurrentPage = 1;
-                FirstButtonClick(CurrentPage, PageSize,out totoal);
-                SetBtnState(totoal);
+                FirstButtonClick(CurrentPage, PageSize,out total);
+                SetBtnState(total);
             }
         }
 
@@ -118,7 +118,7 @@ namespace PluginCtrl
         /// </summary>
         private void SetBtnState(int totalCount)
         {
-            TotalPage = JsTotalCount(totalCount, PageSize);
+            TotalPage = CountTotalPage(totalCount, PageSize);
 
             if (CurrentPage >= TotalPage)//如果当前页大于总页数 按钮不可用
             {
@@ -174,13 +174,13 @@ namespace PluginCtrl
         {
             if (PreButtonClick != null)
             {
-                int totoal = 0;
+                int total = 0;
                 // The page is changed before the handler runs, because the handler receives the
                 // target page. There is no lower bound here, so the disabled Previous button is
                 // what keeps the page at 1 or more.
                 CurrentPage -= 1;
-                PreButtonClick(CurrentPage, PageSize,out totoal);
-                SetBtnState(totoal);
+                PreButtonClick(CurrentPage, PageSize,out total);
+                SetBtnState(total);
             }
         }
 
@@ -188,11 +188,11 @@ namespace PluginCtrl
         {
             if (NextButtonClick != null)
             {
-                int totoal = 0;
+                int total = 0;
                 // Only the disabled Next button keeps the page from going past TotalPage.
                 CurrentPage += 1;
-                NextButtonClick(CurrentPage, PageSize, out totoal);
-                SetBtnState(totoal);
+                NextButtonClick(CurrentPage, PageSize, out total);
+                SetBtnState(total);
             }
         }
 
@@ -205,13 +205,13 @@ namespace PluginCtrl
 
             if (LastButtonClick != null)
             {
-                int totoal = 0;
+                int total = 0;
                 // The handler gets the last page as it was computed before the load, and the
                 // pager shows that page; SetBtnState then recomputes the page count from the
                 // returned total, so Next and Last come back on if the count has grown.
                 CurrentPage = TotalPage;
-                LastButtonClick(CurrentPage, PageSize, out totoal);
-                SetBtnState(totoal);
+                LastButtonClick(CurrentPage, PageSize, out total);
+                SetBtnState(total);
             }
         }
 

@@ -54,16 +54,16 @@ namespace PluginCtrl
             {
                 return;
             }
-            PlugInfo view = (PlugInfo)dataGrid.SelectedItem;
+            PlugInfo plgInfo = (PlugInfo)dataGrid.SelectedItem;
             // Only approved plugins can be withdrawn. Any other state is rejected with a message.
-            if (view.State == PlugState.Validated)
+            if (plgInfo.State == PlugState.Validated)
             {
                 if (MessageBox.Show("确定要下架该产品吗?", "下架提示", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
                     string errormsg = "";
                     // After a successful withdrawal the grid is not reloaded, so the row keeps its
                     // old state until the caller refreshes the data.
-                    if (!PluginBLL.PlugInManager.PluginXJ(view.ID, out errormsg))
+                    if (!PluginBLL.PlugInManager.PluginXJ(plgInfo.ID, out errormsg))
                     {
                         MessageBox.Show(errormsg, "插件管理", MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
