@@ -19,7 +19,7 @@ namespace PluginCtrl
             
         }
                 
-        //the void is used to bing the plugin list
+        //the void is used to bind the plugin list
         public void BingDataList()
         {
             new Thread(() => {
@@ -49,7 +49,7 @@ namespace PluginCtrl
             }).Start();
         }
 
-        //Get the Selctct plugClass info
+        //Get the selected plugClass info
         public PluginClass GetSelectedClass()
         {
             if (treeData.SelectedItem == null)

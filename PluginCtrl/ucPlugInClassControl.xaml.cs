@@ -36,7 +36,7 @@ namespace PluginCtrl
                 if (frm.GetSelectedClass() != null)
                 {
                     this.Tag = frm.GetSelectedClass();
-                    this.txtFilePath.Text = frm.GetSelectedClass().ClsName;
+                    this.txtClassName.Text = frm.GetSelectedClass().ClsName;
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace PluginCtrl
         /// </summary>
         public void SetShowText(string strClsName)
         {
-            this.txtFilePath.Text = strClsName;
+            this.txtClassName.Text = strClsName;
             this.btnOk.IsEnabled = false;
         }
     }
